@@ -1,0 +1,18 @@
+using System;
+using System.Windows.Forms;
+
+namespace CUFFileModifier
+{
+  static class Program
+  {
+    /// <summary>アプリケーションのメイン エントリ ポイントです。</summary>
+    [STAThread]
+    static void Main()
+    {
+      // Visual styles must be enabled before any window is created.
+      Application.EnableVisualStyles();
+      Application.SetCompatibleTextRenderingDefault(false);
+      Application.Run(new CUFFileModifierMainForm());
+    }
+  }
+}
