@@ -61,7 +61,7 @@ namespace CUFFileModifier
       for (int i = 0; i < files.Length; i++)
       {
         string filePath = files[i];
-        string fileName = filePath.Substring(filePath.LastIndexOf("\\") + 1);
+        string fileName = filePath.Substring(filePath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
         string msgInfo = fileName + " ： ";
 
         FileInfo fInfo = new FileInfo(filePath);
@@ -165,9 +165,9 @@ namespace CUFFileModifier
 
         sw.Reset();
         sw.Start();
-        // The substring keeps the leading backslash of the file name, so OutFilePath is joined
-        // without adding a separator.
-        string cufPath = processStruct.OutFilePath + filePath.Substring(filePath.LastIndexOf("\\"));
+        // The substring keeps the leading separator of the file name, so OutFilePath is joined
+        // without adding one.
+        string cufPath = processStruct.OutFilePath + filePath.Substring(filePath.LastIndexOf(Path.DirectorySeparatorChar));
         try
         {
           // Output layout: the tables buffer, then every glyph's pixels in character order
@@ -466,7 +466,7 @@ namespace CUFFileModifier
             // rather than writing a distorted glyph.
             if (prev_x * prev_y != charData.pixdata.Length)
             {
-              retVal.errorMessage.Add("【ビットマップサイズ不一致】 文字コード=" + charCodeArray[gliphOffset/4] +  " x*y="+(prev_x * prev_y) + " pix=" + charData.pixdata.Length + " prev_x=" + prev_x + " prev_y=" + prev_y + " Origin.x=" + charData.metrics.gmptGlyphOrigin.x  + " Origin.y=" + charData.metrics.gmptGlyphOrigin.y  + " gmBlackBoxX=" + charData.metrics.gmBlackBoxX  + " gmBlackBoxY=" + charData.metrics.gmBlackBoxY  + " gmCellIncX=" + charData.metrics.gmCellIncX  + " gmCellIncY=" + charData.metrics.gmCellIncY );
+              retVal.errorMessage.Add("【ビットマップサイズ不一致】 文字コード=" + charCodeArray[endPrvOffset/4] +  " x*y="+(prev_x * prev_y) + " pix=" + charData.pixdata.Length + " prev_x=" + prev_x + " prev_y=" + prev_y + " Origin.x=" + charData.metrics.gmptGlyphOrigin.x  + " Origin.y=" + charData.metrics.gmptGlyphOrigin.y  + " gmBlackBoxX=" + charData.metrics.gmBlackBoxX  + " gmBlackBoxY=" + charData.metrics.gmBlackBoxY  + " gmCellIncX=" + charData.metrics.gmCellIncX  + " gmCellIncY=" + charData.metrics.gmCellIncY );
               return retVal;
             }
             // 余白部分のトリミングの為、データを2次元配列に格納

@@ -52,6 +52,34 @@ namespace CUFFileModifier
   }
 
   /// <summary>
+  /// Field order and sizes must match the native struct GetTextMetrics fills.
+  /// </summary>
+  [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
+  public struct TEXTMETRIC
+  {
+    public Int32 tmHeight;
+    public Int32 tmAscent;
+    public Int32 tmDescent;
+    public Int32 tmInternalLeading;
+    public Int32 tmExternalLeading;
+    public Int32 tmAveCharWidth;
+    public Int32 tmMaxCharWidth;
+    public Int32 tmWeight;
+    public Int32 tmOverhang;
+    public Int32 tmDigitizedAspectX;
+    public Int32 tmDigitizedAspectY;
+    public char tmFirstChar;
+    public char tmLastChar;
+    public char tmDefaultChar;
+    public char tmBreakChar;
+    public byte tmItalic;
+    public byte tmUnderlined;
+    public byte tmStruckOut;
+    public byte tmPitchAndFamily;
+    public byte tmCharSet;
+  }
+
+  /// <summary>
   /// One rendered character. pixdata holds realWidth pixels per row.
   /// </summary>
   public struct GLYPHDATA
