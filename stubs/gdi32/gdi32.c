@@ -38,8 +38,8 @@ typedef struct {
 
 /* A face opened once for the process for each family, style and size asked for. */
 typedef struct { uint16_t name[32]; int style; float size; FT_Face face; } FACE_ENTRY;
-/* The font selected into each DC that has one. */
-typedef struct { void *hdc; void *font; } DC_ENTRY;
+/* The font selected into each DC that has one, and its face. */
+typedef struct { void *hdc; void *font; FT_Face face; } DC_ENTRY;
 
 static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
 static FT_Library library;
@@ -83,18 +83,17 @@ static void toUtf8(const uint16_t *in, char *out)
   *out = 0;
 }
 
-/* The FreeType face for the font selected into hdc, sized to its em in pixels at 96 DPI. */
-static FT_Face faceForDc(void *hdc)
+/* The FreeType face for a GpFont, sized to its em in pixels at 96 DPI. */
+static FT_Face faceForFont(void *font)
 {
-  int dc = findDc(hdc);
   void *family;
   FACE_ENTRY key;
-  if (dc < 0 || GdipGetFamily(dcs[dc].font, &family) != 0) return NULL;
+  if (GdipGetFamily(font, &family) != 0) return NULL;
   memset(&key, 0, sizeof key);
   GdipGetFamilyName(family, key.name, 0);
   GdipDeleteFontFamily(family);
-  GdipGetFontSize(dcs[dc].font, &key.size);
-  GdipGetFontStyle(dcs[dc].font, &key.style);
+  GdipGetFontSize(font, &key.size);
+  GdipGetFontStyle(font, &key.style);
   key.style &= 3; /* Bold 1, Italic 2 */
   for (int i = 0; i < faceCount; i++) {
     if (faces[i].style == key.style && faces[i].size == key.size &&
@@ -133,6 +132,13 @@ static FT_Face faceForDc(void *hdc)
   return key.face;
 }
 
+/* The face of the font selected into hdc, found when it was selected. */
+static FT_Face faceForDc(void *hdc)
+{
+  int dc = findDc(hdc);
+  return dc < 0 ? NULL : dcs[dc].face;
+}
+
 /* Selects obj into hdc and returns what was selected before, NULL for a new DC. */
 void *SelectObject(void *hdc, void *obj)
 {
@@ -145,11 +151,13 @@ void *SelectObject(void *hdc, void *obj)
       dcs[dc] = dcs[--dcCount];
     } else {
       dcs[dc].font = obj;
+      dcs[dc].face = faceForFont(obj);
     }
   } else if (obj != NULL) {
     dcs = realloc(dcs, (dcCount + 1) * sizeof *dcs);
     dcs[dcCount].hdc = hdc;
-    dcs[dcCount++].font = obj;
+    dcs[dcCount].font = obj;
+    dcs[dcCount++].face = faceForFont(obj);
   }
   pthread_mutex_unlock(&lock);
   return previous;
