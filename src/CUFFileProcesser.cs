@@ -80,7 +80,7 @@ namespace CUFFileModifier
 
         sw.Reset();
         sw.Start();
-        using (FileStream fs = new FileStream(filePath, FileMode.Open))
+        using (FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read))
         {
           byte[] wk_area;
           try

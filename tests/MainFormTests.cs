@@ -33,6 +33,8 @@ namespace CUFFileModifier.Tests
       FormDriver.WriteCuf(inDir, "good.cuf", 16);
       FormDriver.WriteCuf(inDir, "short.cuf", 16, 20);
       FormDriver.WriteCuf(inDir, "other.cuf", 16, 64, "XUF0");
+      // The input is held open by a reader that lets no one write, as a viewer might.
+      using (new FileStream(Path.Combine(inDir, "good.cuf"), FileMode.Open, FileAccess.Read, FileShare.Read))
       using (var driver = new FormDriver())
       {
         driver.Get<TextBox>("InFilePath").Text = inDir;
