@@ -259,7 +259,7 @@ namespace CUFFileModifier
       }
       else
       {
-        format = 6;//GGO_GRAY4_BITMAP
+        format = 6;//GGO_GRAY8_BITMAP
       }
       using (Bitmap bitmap = new Bitmap(1, 1))
       {
