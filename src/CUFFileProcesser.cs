@@ -223,7 +223,7 @@ namespace CUFFileModifier
       {
         // -1 is used in place of a percentage for messages left after the loop, such as skipped
         // files at the end or an error.
-        worker.ReportProgress((int)-1, msgList);
+        worker.ReportProgress(-1, msgList);
       }
       return iRetValue;
     }
